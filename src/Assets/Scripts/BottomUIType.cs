@@ -1,0 +1,4 @@
+public enum BottomUIType
+{
+    Game2048, GameFlappy, SpinTear, FeverTear, SnowTear, StormTear, Ad, Count
+}

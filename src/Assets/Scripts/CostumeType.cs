@@ -1,0 +1,4 @@
+public enum CostumeType
+{
+    Hat, Staff, Wing, Count
+}

@@ -1,0 +1,4 @@
+public enum MiniGameType
+{
+    Flappy, Heart2048
+}

@@ -1,0 +1,4 @@
+public enum SkillCategory
+{
+    Spin, Fever, Star, Storm, Count
+}

@@ -1,0 +1,4 @@
+public enum SkillType
+{
+    SpinTear, FeverTear, StarTear, StormTear, Count
+}
