@@ -12,6 +12,7 @@ public class Config {
     public const int hatVariarity = 10;
     public const int staffVariarity = 10;
     public const int wingVariarity = 10;
+    public const int tierUpgrade_NeedCount = 2;
 
     public const int quest_demandHeartCreate = 100;
     public const int quest_demandHeartEvolution = 200;

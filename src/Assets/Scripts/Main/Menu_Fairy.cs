@@ -42,7 +42,7 @@ public class Menu_Fairy : MainMenu
             
             elements[index].txt_Level.text = "Lv." + realLevel;
 
-            if (PlayerData.Language == Language.Korean)
+            if (PlayerData.Language == LanguageType.Korean)
             {
                 elements[index].txt_Explain.text = PlayerData.fairy_HpPerSecond[index] + " / 초";
             }
@@ -66,7 +66,7 @@ public class Menu_Fairy : MainMenu
 
             if (PlayerData.Tear_Level < Config.fairy_UnlockLevel[index])
             {
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Condition.text = "눈물 Lv" + Config.fairy_UnlockLevel[index];
                 }
@@ -82,7 +82,7 @@ public class Menu_Fairy : MainMenu
             }
             elements[index].heart.SetActive(false);
 
-            if (PlayerData.Language == Language.Korean)
+            if (PlayerData.Language == LanguageType.Korean)
             {
                 elements[index].txt_LevelUp.text = "탄생";
             }

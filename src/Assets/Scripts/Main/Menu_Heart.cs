@@ -49,7 +49,7 @@ public class Menu_Heart : MainMenu
             int intervalValue = index * 30;
             increaseAmount.Mult(intervalValue);
 
-            if (PlayerData.Language == Language.Korean)
+            if (PlayerData.Language == LanguageType.Korean)
             {
                 elements[index].txt_Value.text = increaseAmount + " / " + intervalValue + "초";
             }

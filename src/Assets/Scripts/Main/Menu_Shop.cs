@@ -78,7 +78,7 @@ public class Menu_Shop : MainMenu
                 else
                     Price.Mult(8);
                 
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 20개 교환";
                 }
@@ -98,7 +98,7 @@ public class Menu_Shop : MainMenu
                 }
                 break;
             case 1:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 20개 받기";
                     elements[index].txt_Cost.text = "광고 시청";
@@ -125,7 +125,7 @@ public class Menu_Shop : MainMenu
                 else
                     Price2.Mult(8);
 
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "치유력 " + Price2 + " 받기";
                     elements[index].txt_Cost.text = "광고 시청";
@@ -147,7 +147,7 @@ public class Menu_Shop : MainMenu
                 }
                 break;
             case 3:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 200개 구매";
                 }
@@ -159,7 +159,7 @@ public class Menu_Shop : MainMenu
                 elements[index].ConditionSetActive(false);
                 break;
             case 4:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 500개 구매";
                 }
@@ -171,7 +171,7 @@ public class Menu_Shop : MainMenu
                 elements[index].ConditionSetActive(false);
                 break;
             case 5:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 1500개 구매";
                 }
@@ -183,7 +183,7 @@ public class Menu_Shop : MainMenu
                 elements[index].ConditionSetActive(false);
                 break;
             case 6:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 3500개 구매";
                 }
@@ -195,7 +195,7 @@ public class Menu_Shop : MainMenu
                 elements[index].ConditionSetActive(false);
                 break;
             case 7:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 8000개 구매";
                 }
@@ -207,7 +207,7 @@ public class Menu_Shop : MainMenu
                 elements[index].ConditionSetActive(false);
                 break;
             case 8:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 24000개 구매";
                 }
@@ -219,7 +219,7 @@ public class Menu_Shop : MainMenu
                 elements[index].ConditionSetActive(false);
                 break;
             case 9:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Name.text = "보석 50000개 구매";
                 }

@@ -35,7 +35,7 @@ public class Menu_Tear : MainMenu
     private void TearElementSet()
     {
         // Name
-        if (PlayerData.Language == Language.Korean)
+        if (PlayerData.Language == LanguageType.Korean)
             step.txt_Name.text = "눈물 치유력\n";
         else
             step.txt_Name.text = "Healing Power of Tears";
@@ -44,7 +44,7 @@ public class Menu_Tear : MainMenu
         step.txt_Level.text = "Lv." + PlayerData.Tear_Level;
 
         // Explain
-        if (PlayerData.Language == Language.Korean)
+        if (PlayerData.Language == LanguageType.Korean)
             step.txt_Explain.text = PlayerData.hpPerCry_Original + " / 탭";
         else
             step.txt_Explain.text = PlayerData.hpPerCry_Original + " / Tap";
@@ -68,7 +68,7 @@ public class Menu_Tear : MainMenu
         switch (type)
         {
             case SkillCategory.Spin:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     skills[(int)type].txt_Name.text = "스핀 눈물";
                 }
@@ -88,7 +88,7 @@ public class Menu_Tear : MainMenu
                 else
                 {
                     // Explain
-                    if (PlayerData.Language == Language.Korean)
+                    if (PlayerData.Language == LanguageType.Korean)
                     {
                         skills[(int)type].txt_Explain.text = PlayerData.skill_Spin_Duration + "초간 스핀당 탭 치유력의 " + PlayerData.skill_Spin_Ratio + "배\n(재사용 시간 " + PlayerData.skill_Spin_Cool + "초)";
                     }
@@ -105,7 +105,7 @@ public class Menu_Tear : MainMenu
 
                 break;
             case SkillCategory.Fever:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     skills[(int)type].txt_Name.text = "피버 눈물";
                 }
@@ -125,7 +125,7 @@ public class Menu_Tear : MainMenu
                 else
                 {
                     // Explain
-                    if (PlayerData.Language == Language.Korean)
+                    if (PlayerData.Language == LanguageType.Korean)
                     {
                         skills[(int)type].txt_Explain.text = PlayerData.skill_Fever_Cool + "탭 달성시\n" + PlayerData.skill_Fever_Duration + "분간 탭 치유력 " + PlayerData.skill_Fever_Ratio + "배";
                     }
@@ -142,7 +142,7 @@ public class Menu_Tear : MainMenu
 
                 break;
             case SkillCategory.Star:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     skills[(int)type].txt_Name.text = "눈꽃 눈물";
                 }
@@ -162,7 +162,7 @@ public class Menu_Tear : MainMenu
                 else
                 {
                     // Explain
-                    if (PlayerData.Language == Language.Korean)
+                    if (PlayerData.Language == LanguageType.Korean)
                     {
                         skills[(int)type].txt_Explain.text = PlayerData.skill_Star_Duration + "분간 초당 " + PlayerData.skill_Star_Ratio + "회 자동 탭\n(재사용 시간 " + PlayerData.skill_Star_Cool + "분)";
                     }
@@ -179,7 +179,7 @@ public class Menu_Tear : MainMenu
 
                 break;
             case SkillCategory.Storm:
-                if (PlayerData.Language == Language.Korean)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     skills[(int)type].txt_Name.text = "폭풍 눈물";
                 }
@@ -199,7 +199,7 @@ public class Menu_Tear : MainMenu
                 else
                 {
                     // Explain
-                    if (PlayerData.Language == Language.Korean)
+                    if (PlayerData.Language == LanguageType.Korean)
                     {
                         skills[(int)type].txt_Explain.text = PlayerData.skill_Storm_Duration + "분간 탭 치유력 " + PlayerData.skill_Storm_Ratio + "배\n(재사용 시간 " + PlayerData.skill_Storm_Cool + "분)";
                     }
@@ -224,7 +224,7 @@ public class Menu_Tear : MainMenu
 
         if (LevelAfter == 1)    // unlock
         {
-            if (PlayerData.Language == Language.Korean)
+            if (PlayerData.Language == LanguageType.Korean)
             {
                 skills[(int)type].txt_LevelUp.text = "사용하기";
             }
@@ -237,7 +237,7 @@ public class Menu_Tear : MainMenu
         }
         else
         {
-            if (PlayerData.Language == Language.Korean)
+            if (PlayerData.Language == LanguageType.Korean)
             {
                 skills[(int)type].txt_LevelUp.text = "레벨 업\n";
             }
@@ -262,7 +262,7 @@ public class Menu_Tear : MainMenu
             case LevelUpCondition.ConditionNotSatisfied:
                 if ((int)type == (int)SkillCategory.Spin)
                 {
-                    if (PlayerData.Language == Language.Korean)
+                    if (PlayerData.Language == LanguageType.Korean)
                     {
                         skills[(int)type].txt_Condition.text = "\n" + PlayerData.Skill_Spin_Level + "개 하트";
                     }
@@ -274,7 +274,7 @@ public class Menu_Tear : MainMenu
                 }
                 else
                 {
-                    if (PlayerData.Language == Language.Korean)
+                    if (PlayerData.Language == LanguageType.Korean)
                     {
                         skills[(int)type].txt_Condition.text = "\n눈물 Lv." + PlayerData.skill_NeedLevel[(int)type];
                     }

@@ -108,7 +108,7 @@ public class Fairy : MonoBehaviour
 
     void CreateFlower(int emptyIndex)
     {
-        if(GameManager.instance.CurrentViewType == ViewState.Main)
+        if(GameManager.instance.CurrentViewType == ViewType.Main)
         {
             SoundManager.instance.PlayLowFrequencyFx(SoundManager.instance.sfx_FlowerCreate);
         }

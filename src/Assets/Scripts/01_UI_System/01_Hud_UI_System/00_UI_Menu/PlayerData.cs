@@ -58,9 +58,9 @@ public class PlayerData
 
     public static void GainHp(SimpleHP amount)
     {
-        CryingUISystem.instance.RefreshTotal();
-
         hpTotal.Add(amount);
+
+        CryingUISystem.instance.RefreshTotal();
     }
 
     public static string GetTotalHpStr()
@@ -149,11 +149,11 @@ public class PlayerData
     //
     // Evolution Region
     //
-    private static int[] storedStars = new int[Config.maxHeartTier];
+    private static int[] storedStars = new int[Config.heartVariarity];
 
     private static void LoadEvolutionRegion()
     {
-        for (int i = 0; i < Config.maxHeartTier; i++)
+        for (int i = 0; i < Config.heartVariarity; i++)
             storedStars[i] = PlayerPrefs.GetInt("ev_s" + i, 0);
     }
 
@@ -356,15 +356,15 @@ public class PlayerData
     //
 
     private static int heartHighestTier = 0;
-    private static int[] heart_StartLevel = new int[Config.maxHeartTier];
-    private static int[] heart_Level = new int[Config.maxHeartTier];
-    public static SimpleHP[] heart_Cost = new SimpleHP[Config.maxHeartTier];
-    public static SimpleHP[] heart_Power = new SimpleHP[Config.maxHeartTier];
+    private static int[] heart_StartLevel = new int[Config.heartVariarity];
+    private static int[] heart_Level = new int[Config.heartVariarity];
+    public static SimpleHP[] heart_Cost = new SimpleHP[Config.heartVariarity];
+    public static SimpleHP[] heart_Power = new SimpleHP[Config.heartVariarity];
 
     private static void LoadHeartRegion()
     {
         heartHighestTier = PlayerPrefs.GetInt("ht_ht", 0);
-        for (int i = 0; i < Config.maxHeartTier; i++)
+        for (int i = 0; i < Config.heartVariarity; i++)
         {
             heart_StartLevel[i] = PlayerPrefs.GetInt("ht_slv" + i, -1);
             heart_Level[i] = PlayerPrefs.GetInt("ht_lv" + i, 0);
@@ -421,10 +421,10 @@ public class PlayerData
     // Secretary Region
     //
 
-    private static int[] fairy_Level = new int[Config.fairy_TotalCount];
+    private static int[] fairy_Level = new int[Config.fairyVariarity];
 
-    public static SimpleHP[] fairy_HpPerSecond = new SimpleHP[Config.fairy_TotalCount];
-    public static SimpleHP[] fairy_Cost = new SimpleHP[Config.fairy_TotalCount];
+    public static SimpleHP[] fairy_HpPerSecond = new SimpleHP[Config.fairyVariarity];
+    public static SimpleHP[] fairy_Cost = new SimpleHP[Config.fairyVariarity];
 
     public static int unlockFairyCount;
     public static SimpleHP fairy_TotalHpPerSecond;
@@ -487,14 +487,14 @@ public class PlayerData
 
     private static void LoadUpgradeRegion()
     {
-        upgrade_Level[(int)UpgradeCategory.Speed] = PlayerPrefs.GetInt("upg_lv0", 1);
-        upgrade_Level[(int)UpgradeCategory.Stamina] = PlayerPrefs.GetInt("upg_lv1", 1);
-        upgrade_Level[(int)UpgradeCategory.Max] = PlayerPrefs.GetInt("upg_lv2", 1);
-        upgrade_Level[(int)UpgradeCategory.HighSpeed] = PlayerPrefs.GetInt("upg_lv3", 0);
-        upgrade_Level[(int)UpgradeCategory.DoubleEvolution] = PlayerPrefs.GetInt("upg_lv4", 0);
-        upgrade_Level[(int)UpgradeCategory.TripleEvolution] = PlayerPrefs.GetInt("upg_lv5", 0);
-        upgrade_Level[(int)UpgradeCategory.Special] = PlayerPrefs.GetInt("upg_lv6", 0);
-        upgrade_Level[(int)UpgradeCategory.Auto] = PlayerPrefs.GetInt("upg_lv7", 0);
+        upgrade_Level[(int)UpgradeCategory.TouchPerOneStar] = PlayerPrefs.GetInt("upg_lv0", 1);
+        upgrade_Level[(int)UpgradeCategory.MaxHeartInMain] = PlayerPrefs.GetInt("upg_lv1", 1);
+        upgrade_Level[(int)UpgradeCategory.MaxHeartInEvolution] = PlayerPrefs.GetInt("upg_lv2", 1);
+        upgrade_Level[(int)UpgradeCategory.AutoCreate] = PlayerPrefs.GetInt("upg_lv3", 0);
+        upgrade_Level[(int)UpgradeCategory.HighSpeedCreate] = PlayerPrefs.GetInt("upg_lv4", 0);
+        upgrade_Level[(int)UpgradeCategory.DoubleEvolution] = PlayerPrefs.GetInt("upg_lv5", 0);
+        upgrade_Level[(int)UpgradeCategory.TripleEvolution] = PlayerPrefs.GetInt("upg_lv6", 0);
+        upgrade_Level[(int)UpgradeCategory.SpecialHeart] = PlayerPrefs.GetInt("upg_lv7", 0);
 
         FormulaDerivator.CalcAll_Upgrade();
     }
@@ -512,6 +512,7 @@ public class PlayerData
     public static int upgrade_SpecialRate;
 
     public static int GetUpgradeLevel(int index) { return upgrade_Level[index]; }
+    public static int GetUpgradeLevel(UpgradeCategory type) { return upgrade_Level[(int)type]; }
 
     public static void UpgradeLevelUp(int index)
     {
@@ -528,7 +529,7 @@ public class PlayerData
     //
 
     private static int currentSelectedSkin = 0;
-    private static bool[] hasSkin = new bool[Config.skin_TotalCount];
+    private static bool[] hasSkin = new bool[Config.skinVariarity];
 
     private static void LoadSkinRegion()
     {
@@ -565,12 +566,12 @@ public class PlayerData
     // Collection Region
     //
 
-    private static int[] collection_HatCount = new int[Config.costume_HatTotalCount];
-    private static int[] collection_HatEquip = new int[Config.fairy_TotalCount];
-    private static int[] collection_StaffCount = new int[Config.costume_StaffTotalCount];
-    private static int[] collection_StaffEquip = new int[Config.fairy_TotalCount];
-    private static int[] collection_WingCount = new int[Config.costume_WingTotalCount];
-    private static int[] collection_WingEquip = new int[Config.fairy_TotalCount];
+    private static int[] collection_HatCount = new int[Config.hatVariarity];
+    private static int[] collection_HatEquip = new int[Config.fairyVariarity];
+    private static int[] collection_StaffCount = new int[Config.staffVariarity];
+    private static int[] collection_StaffEquip = new int[Config.fairyVariarity];
+    private static int[] collection_WingCount = new int[Config.wingVariarity];
+    private static int[] collection_WingEquip = new int[Config.fairyVariarity];
 
     private static void LoadCollectionRegion()
     {
@@ -581,7 +582,7 @@ public class PlayerData
         for (int i = 0; i < collection_WingCount.Length; i++)
             collection_WingCount[i] = PlayerPrefs.GetInt("cl_wc" + i, 0);
 
-        for (int i = 0; i < Config.fairy_TotalCount; i++)
+        for (int i = 0; i < Config.fairyVariarity; i++)
         {
             collection_HatEquip[i] = PlayerPrefs.GetInt("cl_he" + i, -1);
             collection_StaffEquip[i] = PlayerPrefs.GetInt("cl_se" + i, -1);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EvolutionStar : MonoBehaviour
+{
+	public bool IsSelected {
+		get { return false; }
+	}
+}
