@@ -333,13 +333,13 @@ namespace UnityEngine
                 clone.transform.parentTransform = parent;
                 parent.children.Add(clone.transform);
             }
+            foreach (var pair in map)
+                if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
             if (setPosition)
             {
                 clone.transform.position = position.Value;
                 clone.transform.localRotation = rotation;
             }
-            foreach (var pair in map)
-                if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
             var all = Subtree(clone).ToList();
             foreach (var go in all)
             {

@@ -286,7 +286,7 @@ public class BottomUIManager : MonoBehaviour {
                     txt_Value[(int)type].text = "x" + PlayerData.skill_Fever_Ratio.ToString();
                     break;
                 case BottomUIType.SnowTear:
-                    txt_Value[(int)type].text = PlayerData.skill_SpinHpPerSpin.ToString();
+                    txt_Value[(int)type].text = PlayerData.skill_StarHpPerSecond.ToString();
                     break;
                 case BottomUIType.StormTear:
                     txt_Value[(int)type].text = "x" + PlayerData.skill_Storm_Ratio.ToString();

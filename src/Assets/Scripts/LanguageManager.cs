@@ -85,9 +85,16 @@ public class LanguageManager : MonoBehaviour
 
     public void Init()
     {
+        SetLanguage(PlayerData.Language);
     }
 
+    // 메뉴의 원소들과 HUD의 글을 새 언어로 다시 세팅
     public void SetLanguage(LanguageType type)
     {
+        for (int i = 0; i < CryingUISystem.instance.mainMenus.Length; i++)
+            CryingUISystem.instance.mainMenus[i].OnSelected();
+
+        CryingUISystem.instance.RefreshPerCry();
+        CryingUISystem.instance.RefreshPerSecond();
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// 배경음과 효과음
@@ -30,6 +31,15 @@ public class SoundManager : MonoBehaviour
     public AudioClip sfx_Upgrade;
     public AudioClip sfx_UseSkill;
 
+    public AudioClip[] bgm = new AudioClip[5];    // ViewType 순서
+
+    public AudioSource bgmSource;
+    public AudioSource fxSource;
+    public AudioSource lowFrequencyFxSource;
+
+    private const float bgmVolume = 1f;
+    private Coroutine fadeRoutine;
+
     private void Awake()
     {
         instance = this;
@@ -37,30 +47,70 @@ public class SoundManager : MonoBehaviour
 
     public void PlayBgm()
     {
+        StopFade();
+        bgmSource.volume = bgmVolume;
+        bgmSource.clip = bgm[(int)GameManager.instance.CurrentViewType];
+        if (PlayerData.BgmOn)
+            bgmSource.Play();
     }
 
     public void BgmFadeOut()
     {
+        StopFade();
+        fadeRoutine = StartCoroutine(FadeOutRoutine());
+    }
+
+    private IEnumerator FadeOutRoutine()
+    {
+        while (bgmSource.volume > 0f)
+        {
+            bgmSource.volume -= Time.deltaTime * 2f;
+            yield return null;
+        }
+        bgmSource.Stop();
+    }
+
+    private void StopFade()
+    {
+        if (fadeRoutine != null) StopCoroutine(fadeRoutine);
+        fadeRoutine = null;
     }
 
     public void StopBgm()
     {
+        StopFade();
+        bgmSource.Stop();
     }
 
     public void PlayFx(AudioClip clip)
     {
+        if (!PlayerData.FxOn) return;
+        fxSource.clip = clip;
+        fxSource.Play();
     }
 
     // 자주 울리는 소리에 끊기지 않도록 따로 재생
     public void PlayLowFrequencyFx(AudioClip clip)
     {
+        if (!PlayerData.FxOn) return;
+        lowFrequencyFxSource.clip = clip;
+        lowFrequencyFxSource.Play();
     }
 
     public void BgmOptionSet(bool isOn)
     {
+        if (isOn)
+            PlayBgm();
+        else
+            StopBgm();
     }
 
     public void FxOptionSet(bool isOn)
     {
+        if (!isOn)
+        {
+            fxSource.Stop();
+            lowFrequencyFxSource.Stop();
+        }
     }
 }

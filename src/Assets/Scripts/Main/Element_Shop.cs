@@ -10,7 +10,8 @@ public class Element_Shop : MonoBehaviour
     public Text txt_Name;
     public Text txt_Cost;
 
-    public GameObject go_Condition;    // 조건 가림막
+    public GameObject go_Condition;    // 조건 가림막, txt_Condition을 담는다
+    public Text txt_Condition;
 
     public void ConditionSetActive(bool isActive)
     {

@@ -3,6 +3,11 @@ using UnityEngine;
 
 public class OuterPlant : Plant
 {
+    private void Start()
+    {
+        this.StartCoroutine(this.GoldenHeartCreateRoutine());
+    }
+
     protected virtual IEnumerator GoldenHeartCreateRoutine()
     {
         while (true)
