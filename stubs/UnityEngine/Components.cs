@@ -97,7 +97,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material;
     }
 
@@ -113,8 +112,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool mute;
 
         public bool isPlaying { get; private set; }
 
@@ -125,19 +122,16 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
 
-        public void Pause() { isPlaying = false; }
-
         public void PlayOneShot(AudioClip oneShot) { lastPlayed = oneShot; }
     }
 
     public class Rigidbody2D : Component
     {
         public float gravityScale = 1f;
-        public float mass = 1f;
         public Vector2 velocity;
 
-        /// <summary>Changes velocity by force / mass over one fixed step.</summary>
-        public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
+        /// <summary>Changes velocity by force / mass (1) over one fixed step.</summary>
+        public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime; }
     }
 
     /// <summary>An axis-aligned box of size around its transform's position.</summary>

@@ -149,8 +149,6 @@ namespace UnityEngine
         {
             if (routine != null) routine.done = true;
         }
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class YieldInstruction { }
@@ -171,8 +169,5 @@ namespace UnityEngine
         internal int lastFrame;
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-    }
+    public class AsyncOperation : YieldInstruction { }
 }

@@ -19,15 +19,11 @@ namespace UnityEngine
 
         /// <summary>A float in [min, max]: max is inclusive.</summary>
         public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next(0, (1 << 24) + 1) / (double)(1 << 24));
-
-        public static float value => Range(0f, 1f);
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 
         public static void LogError(object message)
         {
@@ -54,7 +50,7 @@ namespace UnityEngine
         public static float time => Engine.frameCount * step;
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace }
+    public enum KeyCode { None, Escape }
 
     public struct Touch
     {
@@ -112,18 +108,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => values[key] = value.ToString(CultureInfo.InvariantCulture);
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-            => values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
-
-        public static void SetFloat(string key, float value) => values[key] = value.ToString("R", CultureInfo.InvariantCulture);
-
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
 
         public static void SetString(string key, string value) => values[key] = value;
-
-        public static bool HasKey(string key) => values.ContainsKey(key);
-
-        public static void DeleteKey(string key) => values.Remove(key);
 
         public static void DeleteAll() => values.Clear();
 
