@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// 업그레이드 메뉴의 한 줄
 /// </summary>
-public class Element_Upgrade : MonoBehaviour
+public class Element_Upgrade : Element
 {
     public Image img_Icon;
     public Text txt_Name;
@@ -14,12 +14,5 @@ public class Element_Upgrade : MonoBehaviour
     public Text txt_LevelUp;
     public Text txt_Cost;
     public GameObject go_Locker;
-
-    public GameObject go_Condition;    // 조건 가림막, txt_Condition을 담는다
     public Text txt_Condition;
-
-    public void ConditionSetActive(bool isActive)
-    {
-        go_Condition.SetActive(isActive);
-    }
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// 퀘스트 팝업의 한 줄
 /// </summary>
-public class Element_Quest : MonoBehaviour
+public class Element_Quest : Element
 {
     public Text txt_Explain;
     public Text txt_Reward;
@@ -12,11 +12,4 @@ public class Element_Quest : MonoBehaviour
     public Image img_ProgressBar;
     public GameObject go_Block;
     public Text txt_Block;
-
-    public GameObject go_Condition;    // 조건 가림막
-
-    public void ConditionSetActive(bool isActive)
-    {
-        go_Condition.SetActive(isActive);
-    }
 }

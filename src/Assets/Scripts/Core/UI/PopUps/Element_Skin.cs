@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// 스킨 팝업의 한 칸
 /// </summary>
-public class Element_Skin : MonoBehaviour
+public class Element_Skin : Element
 {
     public Image img_Character;
     public Text txt_Name;
@@ -15,13 +15,7 @@ public class Element_Skin : MonoBehaviour
     public GameObject go_Bonus;
     public Text txt_Bonus;
 
-    public GameObject go_Condition;    // 조건 가림막, txt_Condition을 담는다
     public Text txt_Condition;
-
-    public void ConditionSetActive(bool isActive)
-    {
-        go_Condition.SetActive(isActive);
-    }
 
     // 보유하지 않은 스킨의 캐릭터는 어둡게
     public void SetCharacterDark(bool isDark)
