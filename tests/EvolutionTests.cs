@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class EvolutionTests
 {
-    /// <summary>A tap, press or drag as the engine would send it to c.</summary>
-    static void Send(Component c, string message)
-        => c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, null);
-
     static List<EvolutionStar> Hearts()
     {
         var pool = EvolutionSystem.instance.heartPool;
@@ -18,11 +13,11 @@ public class EvolutionTests
 
     static void Drag(EvolutionStar heart, Vector3 to)
     {
-        Send(heart, "OnMouseDown");
+        TestGame.Send(heart, "OnMouseDown");
         Assert.True(heart.IsSelected);
         Input.mousePosition = to;
-        Send(heart, "OnMouseDrag");
-        Send(heart, "OnMouseUp");
+        TestGame.Send(heart, "OnMouseDrag");
+        TestGame.Send(heart, "OnMouseUp");
         Assert.False(heart.IsSelected);
         Engine.Frame();
     }
@@ -191,17 +186,17 @@ public class EvolutionTests
         Merge(0);
         var planet = Planet(1);
         Engine.Run(20f);
-        Send(planet, "OnMouseDown");
+        TestGame.Send(planet, "OnMouseDown");
         Assert.Equal("0", PlayerData.GetTotalHpStr());
         Assert.False(planet.parentParticle.isPlaying);
 
         Engine.Run(11f);
         Assert.True(planet.parentParticle.isPlaying);
-        Send(planet, "OnMouseDown");
+        TestGame.Send(planet, "OnMouseDown");
         string paid = PlayerData.heart_Power[1].Clone().Mult(30).ToString();
         Assert.Equal(paid, PlayerData.GetTotalHpStr());
         Assert.False(planet.parentParticle.isPlaying);
-        Send(planet, "OnMouseDown");
+        TestGame.Send(planet, "OnMouseDown");
         Assert.Equal(paid, PlayerData.GetTotalHpStr());
         Assert.Empty(Engine.Errors);
     }
@@ -212,18 +207,18 @@ public class EvolutionTests
         TestGame.New();
         var spinner = SpinnerManager.instance;
         Input.mousePosition = Vector3.zero;
-        Send(spinner, "OnMouseDown");
+        TestGame.Send(spinner, "OnMouseDown");
         Input.mousePosition = new Vector3(120f, 0f, 0f);
-        Send(spinner, "OnMouseDrag");
+        TestGame.Send(spinner, "OnMouseDrag");
         Assert.Equal(-60f, spinner.orbit.localRotation.eulerAngles.z, 3);
         Assert.Equal("0", PlayerData.GetTotalHpStr());
 
         BottomUIManager.instance.OnClickBottomUI((int)BottomUIType.SpinTear);
-        Send(spinner, "OnMouseDown");
+        TestGame.Send(spinner, "OnMouseDown");
         Input.mousePosition = new Vector3(0f, 0f, 0f);
-        Send(spinner, "OnMouseDrag");
+        TestGame.Send(spinner, "OnMouseDrag");
         Input.mousePosition = new Vector3(50f, 0f, 0f);
-        Send(spinner, "OnMouseDrag");
+        TestGame.Send(spinner, "OnMouseDrag");
         Assert.Equal(PlayerData.skill_SpinHpPerSpin.Clone().Mult(2).ToString(), PlayerData.GetTotalHpStr());
         Assert.Empty(Engine.Errors);
     }

@@ -6,15 +6,7 @@ using Xunit;
 
 public class PlantTests
 {
-    /// <summary>Calls OnMouseDown as a tap on the object would.</summary>
-    private static void Tap(Component c)
-    {
-        for (var t = c.GetType(); ; t = t.BaseType)
-        {
-            var m = t.GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (m != null) { m.Invoke(c, null); return; }
-        }
-    }
+    private static void Tap(Component c) => TestGame.Send(c, "OnMouseDown");
 
     private static string Digits(HealingPoint h) => string.Join(",", h.Values.Take(h.DegreeInt + 1));
 
