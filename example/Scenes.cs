@@ -112,6 +112,8 @@ public static class Scenes
         foreach (var go in Engine.Objects.ToArray())
             if (go.transform.parent == null)
                 foreach (var c in go.GetComponents<MonoBehaviour>()) Engine.FillBlanks(c);
+        foreach (var element in Engine.Objects.SelectMany(go => go.GetComponents<Element>()).ToArray())
+            (element.GetType().GetField("txt_Condition")?.GetValue(element) as Text)?.transform.SetParent(element.go_Condition.transform, false);
 
         crying.specialHeart.gameObject.SetActive(false);
         foreach (var notice in ui.mainNotices.Concat(ui.subNotices)) notice.SetActive(false);

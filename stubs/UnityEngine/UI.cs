@@ -22,12 +22,12 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
+        public float value { get; set; }
     }
 
     public class Dropdown : Behaviour
     {
-        public int value;
+        public int value { get; set; }
     }
 }
 
