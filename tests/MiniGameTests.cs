@@ -11,12 +11,14 @@ public class MiniGameTests
     public void TearSkillsLastTheirDurationThenCoolDownAndGoOnAfterARestart()
     {
         TestGame.New();
+        PlayerData.GainHp(PlayerData.tear_Cost);
+        TestGame.Get<Menu_Tear>().OnClickLevelUpTear();
         for (int skill = 1; skill < 4; skill++) TestGame.Get<Menu_Tear>().OnClickLevelUpSkill(skill);
         var skills = new[] { 2, 3, 4, 5 };
         foreach (int i in skills) BottomUIManager.instance.OnClickBottomUI(i);
         string sixTimes = PlayerData.hpPerCry_Original.Clone().Mult(6).ToString();
 
-        Assert.Equal(new[] { PlayerData.skill_SpinHpPerSpin.ToString(), "x2", PlayerData.skill_StarHpPerSecond.ToString(), "x5" },
+        Assert.Equal(new[] { "33", "x2", "110", "x5" },
             skills.Select(i => BottomUIManager.instance.txt_Value[i].text));
         Assert.Equal(sixTimes, PlayerData.hpPerCry_Processed.ToString());
         TestGame.Get<CryingSystem>().OnClickBg();
@@ -31,6 +33,7 @@ public class MiniGameTests
         Assert.Equal(sixTimes, PlayerData.hpPerCry_Processed.ToString());
         Engine.Run(37f);
         Assert.True(BottomUIManager.instance.IsDuration(BottomUIType.SnowTear));
+        TestGame.Restart();
         Engine.Run(3f);
         var bottom = BottomUIManager.instance;
         Assert.All(skills, i => Assert.False(bottom.IsDuration((BottomUIType)i)));
@@ -47,6 +50,8 @@ public class MiniGameTests
         Engine.Run(8f);
         Assert.False(bottom.coolTimeImage[2].gameObject.activeSelf);
         Assert.True(bottom.coolTimeImage[3].gameObject.activeSelf);
+        foreach (int i in new[] { 3, 5, 6 }) bottom.OnClickBottomUI(i);
+        Assert.Equal(PlayerData.hpPerCry_Original.ToString(), PlayerData.hpPerCry_Processed.ToString());
         Assert.Empty(Engine.Errors);
     }
 

@@ -159,6 +159,8 @@ public class StoreTests
 
         Application.Quit();
         StartLater(0, 1000);
+        Application.Quit();
+        StartLater(0, 1);
         shop = TestGame.Get<Menu_Shop>();
         Assert.Equal(0, shop.remainCoolTimeJewel);
         Assert.False(shop.elements[1].go_Condition.activeSelf);

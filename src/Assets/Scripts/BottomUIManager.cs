@@ -216,8 +216,8 @@ public class BottomUIManager : MonoBehaviour {
             case BottomUIType.SnowTear:
                 CryingSystem.instance.WaterFall_Snow();
                 CryingSystem.instance.SetBgAndTear_Snow();
-                durationRoutines[(int)type] = StartCoroutine(DurationRoutine(type, startTime));
                 snowTearRoutine = StartCoroutine(SnowTearRoutine());
+                durationRoutines[(int)type] = StartCoroutine(DurationRoutine(type, startTime));
                 break;
             case BottomUIType.StormTear:
                 CryingSystem.instance.WaterFall_Storm();
@@ -461,6 +461,7 @@ public class BottomUIManager : MonoBehaviour {
             txt_Value[i].text = string.Empty;
         }
 
+        FormulaDerivator.CalcHpPerCry_Processed();
         SaveAll();
     }
 

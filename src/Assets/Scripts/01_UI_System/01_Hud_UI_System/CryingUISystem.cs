@@ -49,6 +49,8 @@ public class CryingUISystem : MonoBehaviour
 
         for (int i = 0; i < mainMenus.Length; i++)
             mainMenus[i].Init();
+        for (int i = 0; i < storeCoolKeys.Length; i++)
+            PlayerPrefs.SetInt(storeCoolKeys[i], StoreCoolTime(i, 0));
     }
 
     public void RefreshTotal()

@@ -269,6 +269,8 @@ public class PlayerData
 
             hpPerCry_Original = FormulaDerivator.GetHpPerCry(tear_Level);
             FormulaDerivator.CalcHpPerCry_Processed();
+            FormulaDerivator.Calc_SpinTearHpAmount();
+            FormulaDerivator.Calc_StarFlowerHpAmount();
             tear_Cost = FormulaDerivator.GetCost_Tear(tear_Level);
 
             CryingUISystem.instance.RefreshPerCry();
