@@ -57,6 +57,9 @@ public class HudTests
         Assert.Equal("0", HudText("txt_TotalHp"));
         Assert.Equal(PlayerData.hpPerCry_Processed + " / 탭", HudText("txt_HpPerCry"));
 
+        tear.OnClickLevelUpSkill((int)SkillCategory.Fever);
+        Assert.Equal(0, PlayerData.Skill_Fever_Level);
+
         PlayerData.Tear_Level = 50;
         tear.OnClickLevelUpSkill((int)SkillCategory.Fever);
         Assert.Equal(1, PlayerData.Skill_Fever_Level);

@@ -11,14 +11,15 @@ public class MiniGameTests
     public void TearSkillsLastTheirDurationThenCoolDownAndGoOnAfterARestart()
     {
         TestGame.New();
+        PlayerData.Tear_Level = 200;
+        for (int skill = 1; skill < 4; skill++) TestGame.Get<Menu_Tear>().OnClickLevelUpSkill(skill);
         PlayerData.GainHp(PlayerData.tear_Cost);
         TestGame.Get<Menu_Tear>().OnClickLevelUpTear();
-        for (int skill = 1; skill < 4; skill++) TestGame.Get<Menu_Tear>().OnClickLevelUpSkill(skill);
         var skills = new[] { 2, 3, 4, 5 };
         foreach (int i in skills) BottomUIManager.instance.OnClickBottomUI(i);
         string sixTimes = PlayerData.hpPerCry_Original.Clone().Mult(6).ToString();
 
-        Assert.Equal(new[] { "33", "x2", "110", "x5" },
+        Assert.Equal(new[] { "30.00B", "x2", "100.00B", "x5" },
             skills.Select(i => BottomUIManager.instance.txt_Value[i].text));
         Assert.Equal(sixTimes, PlayerData.hpPerCry_Processed.ToString());
         TestGame.Get<CryingSystem>().OnClickBg();
@@ -50,8 +51,15 @@ public class MiniGameTests
         Engine.Run(8f);
         Assert.False(bottom.coolTimeImage[2].gameObject.activeSelf);
         Assert.True(bottom.coolTimeImage[3].gameObject.activeSelf);
-        foreach (int i in new[] { 3, 5, 6 }) bottom.OnClickBottomUI(i);
+        foreach (int i in new[] { 6, 3, 5, 6 }) bottom.OnClickBottomUI(i);
         Assert.Equal(PlayerData.hpPerCry_Original.ToString(), PlayerData.hpPerCry_Processed.ToString());
+
+        bottom.OnClickBottomUI(3);
+        Engine.Run(1500f);
+        Assert.True(bottom.coolTimeImage[3].gameObject.activeSelf);
+        bottom.FeverCoolDown(PlayerData.skill_Fever_Cool);
+        TestGame.Restart();
+        Assert.False(BottomUIManager.instance.coolTimeImage[3].gameObject.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 

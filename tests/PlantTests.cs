@@ -113,6 +113,7 @@ public class PlantTests
         Assert.Equal("Create", heart.GetComponent<Animator>().CurrentState);
 
         AssertPays(PlayerData.hpPerCry_Original.Clone().Mult(100), () => Tap(heart));
+        AssertPays(new SimpleHP(0), () => Tap(heart));
         Engine.Run(1.1f);
         Assert.False(heart.gameObject.activeSelf);
         Assert.Empty(Engine.Errors);

@@ -176,11 +176,11 @@ public class CryingSystem : MonoBehaviour
 		}
 		charAnim = Instantiate(charPrefab[PlayerData.CurrentSelectedSkin], bench).GetComponent<Animator>();
 		if(PlayerData.CurrentSelectedSkin%2 == 0){
-			tearL.transform.localPosition = new Vector3(tearL.transform.position.x, 4.338f, tearL.transform.position.z);
-			tearR.transform.localPosition = new Vector3(tearR.transform.position.x, 4.338f, tearR.transform.position.z);
+			tearL.transform.localPosition = new Vector3(tearL.transform.localPosition.x, 4.338f, tearL.transform.localPosition.z);
+			tearR.transform.localPosition = new Vector3(tearR.transform.localPosition.x, 4.338f, tearR.transform.localPosition.z);
 		}else{
-			tearL.transform.localPosition = new Vector3(tearL.transform.position.x, 4.56f, tearL.transform.position.z);
-			tearR.transform.localPosition = new Vector3(tearR.transform.position.x, 4.56f, tearR.transform.position.z);
+			tearL.transform.localPosition = new Vector3(tearL.transform.localPosition.x, 4.56f, tearL.transform.localPosition.z);
+			tearR.transform.localPosition = new Vector3(tearR.transform.localPosition.x, 4.56f, tearR.transform.localPosition.z);
 		}
 	}
 	public void RefreshPlant(){

@@ -210,7 +210,7 @@ public class EvolutionSystem : MonoBehaviour
 				newY = Random.Range(-7.0f, -4.0f);
 			}else{
 				//범위 아래
-				newY = Random.Range(4.0f, 1.0f);
+				newY = Random.Range(4.0f, 11.0f);
 			}
 		}else{
 			//범위 밖

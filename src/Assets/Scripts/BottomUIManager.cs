@@ -73,7 +73,7 @@ public class BottomUIManager : MonoBehaviour {
 
             if (isCoolTime[i] = (PlayerPrefs.GetInt("bu_ic" + i, 0) == 1)) {
                 currentWaitingTime[i] = PlayerPrefs.GetInt("bu_cw" + i, 0);
-                StartCoroutine(CoolTimeRoutine((BottomUIType)i, currentWaitingTime[i]));
+                cooltimeRoutines[i] = StartCoroutine(CoolTimeRoutine((BottomUIType)i, currentWaitingTime[i]));
             }
             else if (isDuration[i] = (PlayerPrefs.GetInt("bu_id" + i, 0) == 1)) {
                 currentDurationTime[i] = PlayerPrefs.GetInt("bu_cd" + i, 0);
@@ -114,7 +114,9 @@ public class BottomUIManager : MonoBehaviour {
         currentWaitingTime[(int)BottomUIType.FeverTear] += amount;
 
         if (currentWaitingTime[(int)BottomUIType.FeverTear] >= GetCoolTime(BottomUIType.FeverTear)) {
-            currentWaitingTime[(int)BottomUIType.FeverTear] = 0;
+            if (cooltimeRoutines[(int)BottomUIType.FeverTear] != null)
+                StopCoroutine(cooltimeRoutines[(int)BottomUIType.FeverTear]);
+            OnCoolTimeEnd(BottomUIType.FeverTear);
             coolTimeImage[(int)BottomUIType.FeverTear].gameObject.SetActive(false);
         }
         else {

@@ -338,7 +338,7 @@ public class Menu_Tear : MainMenu
         }
 
         LevelUpCondition condition = FormulaDerivator.CheckCondition_Skill((SkillCategory)skillType, LevelAfter);
-        if (condition == LevelUpCondition.CanLvlUp || LevelAfter == 1) //set lvlup or unlock cost
+        if (condition == LevelUpCondition.CanLvlUp || (LevelAfter == 1 && condition != LevelUpCondition.ConditionNotSatisfied)) //set lvlup or unlock cost
         {
             if (LevelAfter > 1)
             {

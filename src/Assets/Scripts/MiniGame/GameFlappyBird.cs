@@ -32,6 +32,7 @@ public class GameFlappyBird : MonoBehaviour
     public RectTransform heartTargetTr;
     public Text txt_AccumulateHp;
     private Coroutine heartGetAnimationRoutine;
+    private Coroutine fingerRoutine;
     public TextEffect effect_Jewel;
     public TextEffect effect_Hp;
 
@@ -506,7 +507,11 @@ public class GameFlappyBird : MonoBehaviour
 
     private void OnShowTutorial()
     {
-        this.StartCoroutine(this.FingerRoutine(new Vector2(0f, 0f)));
+        if (this.fingerRoutine != null)
+        {
+            this.StopCoroutine(this.fingerRoutine);
+        }
+        this.fingerRoutine = this.StartCoroutine(this.FingerRoutine(new Vector2(0f, 0f)));
     }
 
     private IEnumerator FingerRoutine(Vector2 targetPos)

@@ -6,6 +6,7 @@ public class GoldenHeart : MonoBehaviour
 {
     private bool isTreeHeart;
     private Animator animator;
+    private bool isClicked;
 
     private void Awake()
     {
@@ -19,6 +20,11 @@ public class GoldenHeart : MonoBehaviour
         }
 
         this.animator = this.GetComponent<Animator>();
+    }
+
+    private void OnEnable()
+    {
+        this.isClicked = false;
     }
 
     public void CreateAction()
@@ -38,6 +44,11 @@ public class GoldenHeart : MonoBehaviour
 
     private void OnMouseDown()
     {
+        if (this.isClicked)
+        {
+            return;
+        }
+        this.isClicked = true;
         SoundManager.instance.PlayLowFrequencyFx(SoundManager.instance.sfx_GoldenHeartGet);
 
         SimpleHP hp = this.GetBonusHp();

@@ -47,7 +47,7 @@ public class Slot2048 : MonoBehaviour
                 this.rect.localScale = new Vector3(scale, scale, 1f);
                 break;
             }
-            this.rect.localScale = new Vector3(timer * scale, timer * scale, 0f);
+            this.rect.localScale = new Vector3(timer * scale, timer * scale, 1f);
             yield return null;
         }
     }

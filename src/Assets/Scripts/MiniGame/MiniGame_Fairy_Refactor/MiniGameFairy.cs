@@ -57,6 +57,11 @@ public class MiniGameFairy : Fairy
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        if (this.isDie)
+        {
+            return;
+        }
+
         HittableWithFairy hittable = collision.GetComponent<HittableWithFairy>();
 
         switch (hittable.GetHittableType())
@@ -73,6 +78,7 @@ public class MiniGameFairy : Fairy
                 this.trailParticle.Stop();
                 this.transform.rotation = Quaternion.identity;
                 this.bodyAnimator.Play("Die");
+                this.isDie = true;
                 this.master.OnDie();
                 break;
         }

@@ -93,10 +93,10 @@ public class PopUp_Quest : HidablePanel
                 else
                     quests[index].txt_Explain.text = "Collect " + count + " Hearts";
                 quests[index].txt_Reward.text = (20 + (PlayerData.Quest_ClearHeartCollect * 10)).ToString();
-                quests[index].txt_Progress.text = PlayerData.HeartHighestTier + "/" + count;
-                quests[index].img_ProgressBar.fillAmount = (float)PlayerData.HeartHighestTier / count;
+                quests[index].txt_Progress.text = (PlayerData.HeartHighestTier + 1) + "/" + count;
+                quests[index].img_ProgressBar.fillAmount = (float)(PlayerData.HeartHighestTier + 1) / count;
 
-                if (PlayerData.HeartHighestTier >= count)
+                if (PlayerData.HeartHighestTier + 1 >= count)
                     quests[index].go_Block.SetActive(false);
                 else
                     quests[index].go_Block.SetActive(true);
@@ -200,8 +200,8 @@ public class PopUp_Quest : HidablePanel
             case 3:
                 if (PlayerData.unlockFairyCount >= PlayerData.Quest_ClearFairyCollect + 1)
                 {
-                    PlayerData.Quest_ClearFairyCollect++;
                     PlayerData.Jewel += 20 + (PlayerData.Quest_ClearFairyCollect * 10);
+                    PlayerData.Quest_ClearFairyCollect++;
                     ElementSet(index);
                     SoundManager.instance.PlayFx(SoundManager.instance.sfx_GetJewel);
                 }
@@ -209,8 +209,8 @@ public class PopUp_Quest : HidablePanel
             case 4:
                 if (PlayerData.HeartHighestTier + 1 >= PlayerData.Quest_ClearHeartCollect + 5)
                 {
-                    PlayerData.Quest_ClearHeartCollect++;
                     PlayerData.Jewel += 20 + (PlayerData.Quest_ClearHeartCollect * 10);
+                    PlayerData.Quest_ClearHeartCollect++;
                     ElementSet(index);
                     SoundManager.instance.PlayFx(SoundManager.instance.sfx_GetJewel);
                 }
