@@ -6,7 +6,7 @@ public class CryingSystem : MonoBehaviour
 	public static CryingSystem instance;
 
 	//우는 캐릭터들
-	public GameObject[] charPrefab = new GameObject[12];
+	public GameObject[] charPrefab = new GameObject[Config.skinVariarity];
 
 	public PlantManager plantManager;
 	public ParticleSystem effect_HeartCreate;
@@ -81,7 +81,7 @@ public class CryingSystem : MonoBehaviour
 			if(TutorialManager.instance != null){
 				TutorialManager.instance.TutorialGetHeart();
 			}
-			if(PlayerData.GetUpgradeLevel(7)>0){
+			if(PlayerData.GetUpgradeLevel(UpgradeCategory.SpecialHeart)>0){
 				if(Random.Range(0, PlayerData.upgrade_SpecialRate) == 0){
 					if(!specialHeart.gameObject.activeSelf){
 						//하트 생성
@@ -108,7 +108,7 @@ public class CryingSystem : MonoBehaviour
 		int timer = 0;
 		while(true){
 			yield return new WaitForSeconds(1.0f);
-			if(PlayerData.GetUpgradeLevel(3) == 0){
+			if(PlayerData.GetUpgradeLevel(UpgradeCategory.AutoCreate) == 0){
 				continue;
 			}
 			EvolutionSystem.instance.AutoCreateGauge(timer);

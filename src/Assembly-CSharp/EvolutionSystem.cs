@@ -7,9 +7,9 @@ public class EvolutionSystem : MonoBehaviour
 	public static EvolutionSystem instance;
 
 	//프리팹
-	public GameObject[] starPrefabs = new GameObject[30];
+	public GameObject[] starPrefabs = new GameObject[starVarietyCount];
 	//스프라이트
-	public Sprite[] heartSprites = new Sprite[30];
+	public Sprite[] heartSprites = new Sprite[starVarietyCount];
 
 	public ParticleSystem createEffect, evolutionEffect;
 	public Animator maxAnimator_InMain, maxAnimator_InEvolution;
@@ -82,7 +82,7 @@ public class EvolutionSystem : MonoBehaviour
 	}
 	public void Init(){
 		sortPlanetCount = 0;
-		for(int i = 29; i >= 0; --i){
+		for(int i = starVarietyCount - 1; i >= 0; --i){
 			StarCreateWithSort(i, PlayerData.GetStoredStars(i));
 		}
 		RefreshStarTextAndButton();
@@ -94,7 +94,7 @@ public class EvolutionSystem : MonoBehaviour
 	public void OnClickCreatePlanet(){
 		int count = 0;//실제로 몇번 진화 했는가
 		if(PlayerData.CurrentHeartInMain > 0){
-			if(PlayerData.GetUpgradeLevel(4)>0){//초진화 레벨이 0보다 크다면
+			if(PlayerData.GetUpgradeLevel(UpgradeCategory.HighSpeedCreate)>0){//초진화 레벨이 0보다 크다면
 				if(Random.Range(0.0f,1.0f) < 1.0f/PlayerData.upgrade_HighSpeedCreateRate){//비율로 계산
 					int resultTier = GetHighSpeedRandTier(PlayerData.HeartHighestTier);
 					count = PlayerData.StarCreatePermission(resultTier, 1);
@@ -114,7 +114,7 @@ public class EvolutionSystem : MonoBehaviour
 				createEffect.Emit(1);
 			}else{//진화를 못했다면 캔을 띄운다
 				maxAnimator_InEvolution.Play("Cannot",0,0);
-				if(PlayerData.upgrade_MaxHeartInEvolution < FormulaDerivator.StarEnhanceMaxLvl[2]){
+				if(PlayerData.upgrade_MaxHeartInEvolution < FormulaDerivator.StarEnhanceMaxLvl[(int)UpgradeCategory.MaxHeartInEvolution]){
 					GlobalMessageSystem.instance.ShowMessage(GlobalMessageType.NeedStorage);
 				}
 			}

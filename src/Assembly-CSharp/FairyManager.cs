@@ -8,13 +8,13 @@ public class FairyManager : MonoBehaviour
 
 	public Sprite[] sprites_Flower = new Sprite[10];
 	
-	public Fairy[] fairies = new Fairy[10];
-	public Sprite[] fairySprite = new Sprite[10];
+	public Fairy[] fairies = new Fairy[Config.fairyVariarity];
+	public Sprite[] fairySprite = new Sprite[Config.fairyVariarity];
 
-	public Sprite[] hats = new Sprite[10];
-	public Sprite[] staffs = new Sprite[10];
-	public Sprite[] wingsL = new Sprite[10];
-	public Sprite[] wingsR = new Sprite[10];
+	public Sprite[] hats = new Sprite[Config.hatVariarity];
+	public Sprite[] staffs = new Sprite[Config.staffVariarity];
+	public Sprite[] wingsL = new Sprite[Config.wingVariarity];
+	public Sprite[] wingsR = new Sprite[Config.wingVariarity];
 
 	public Sprite defaultStaff;
 	public Sprite defaultWingL, defaultWingR;
@@ -40,7 +40,7 @@ public class FairyManager : MonoBehaviour
 	public void Init ()
 	{
 		fairyTrail.Stop ();
-		for (int i = 0; i < 10; ++i) {
+		for (int i = 0; i < Config.fairyVariarity; ++i) {
 			if (PlayerData.GetFairyLevel (i) > 0) {
 				ActiveFairies (i);
 			} else {

@@ -56,7 +56,7 @@ public class GameManager : MonoBehaviour
 
 	private float recentCamY;
 
-	private float recentOrthoSize = 16f;
+	private float recentOrthoSize = orthoSizeMin;
 
 	private float zoomValue;
 
@@ -157,7 +157,7 @@ public class GameManager : MonoBehaviour
 		{
 			tutorialJustEnd = false;
 			BottomUIManager.instance.NoticeOnSpin(true);
-			SimplePopUp.instance.SetText("START", LanguageManager.popUpText[0, (int)PlayerData.Language]);
+			SimplePopUp.instance.SetText("START", LanguageManager.popUpText[(int)PopUpTextType.Tutorial, (int)PlayerData.Language]);
 			HidablePanel.Show(SimplePopUp.instance);
 		}
 		CryingSystem.instance.OnChangeToCryingScene();
@@ -245,7 +245,7 @@ public class GameManager : MonoBehaviour
 		main_PerspectiveWorld.position = farLand;
 		cameraSpaceOriginPos = main_CameraSpace.anchoredPosition;
 		main_CameraSpace.anchoredPosition = farLand;
-		mainCamera.orthographicSize = 16f;
+		mainCamera.orthographicSize = orthoSizeMin;
 		mainCamera.transform.position = new Vector3(0f, 0f, -30f);
 	}
 
@@ -270,9 +270,9 @@ public class GameManager : MonoBehaviour
 	private void SetZoom(float amount)
 	{
 		zoomValue = amount;
-		recentOrthoSize = Mathf.Lerp(16f, 28f, amount);
+		recentOrthoSize = Mathf.Lerp(orthoSizeMin, orthoSizeMax, amount);
 		mainCamera.orthographicSize = recentOrthoSize;
-		recentCamY = Mathf.Lerp(0f, 6f, amount);
+		recentCamY = Mathf.Lerp(camYMin, camYMax, amount);
 		mainCamera.transform.position = new Vector3(0f, recentCamY, -30f);
 		mainBgTr.position = new Vector3(mainBgTr.position.x, mainBgTr.position.y, Mathf.Lerp(0f, 10f, amount));
 		heartBtnTr.anchoredPosition = new Vector2(0f, 320f + 20f * amount);

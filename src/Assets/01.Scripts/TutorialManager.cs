@@ -35,7 +35,7 @@ public class TutorialManager : MonoBehaviour
 
 	private IEnumerator TutorialRoutine()
 	{
-		txt_Guide.text = PlayerData.Language == 0 ? "캐릭터를 터치해서\n눈물 하트를 만들어 보세요." : "Tap the character\nto make a tear heart.";
+		txt_Guide.text = PlayerData.Language == LanguageType.Korean ? "캐릭터를 터치해서\n눈물 하트를 만들어 보세요." : "Tap the character\nto make a tear heart.";
 		finger.gameObject.SetActive(false);
 		while (!heartGot)
 		{
@@ -44,7 +44,7 @@ public class TutorialManager : MonoBehaviour
 		}
 		CryingSystem.instance.TutorialBg(PlayerData.upgrade_TouchPerOneHeart);
 
-		txt_Guide.text = PlayerData.Language == 0 ? "눈물 하트가 생겼어요!\n하트 버튼을 눌러 진화 화면으로 가 보세요." : "You made a tear heart!\nTap the heart button to go to the evolution view.";
+		txt_Guide.text = PlayerData.Language == LanguageType.Korean ? "눈물 하트가 생겼어요!\n하트 버튼을 눌러 진화 화면으로 가 보세요." : "You made a tear heart!\nTap the heart button to go to the evolution view.";
 		finger.gameObject.SetActive(true);
 		finger.position = GameManager.instance.heartBtnTr.position;
 		while (GameManager.instance.CurrentViewType != ViewType.Evolution)
@@ -54,7 +54,7 @@ public class TutorialManager : MonoBehaviour
 
 		Transform heart = EvolutionSystem.instance.StarCreateTutorial();
 		EvolutionSystem.instance.RefreshStarTextAndButton();
-		txt_Guide.text = PlayerData.Language == 0 ? "눈물 하트가 첫 하트로 태어났어요!\n같은 하트를 모아 진화시켜 보세요." : "Your tear heart became your first heart!\nGather the same hearts to evolve them.";
+		txt_Guide.text = PlayerData.Language == LanguageType.Korean ? "눈물 하트가 첫 하트로 태어났어요!\n같은 하트를 모아 진화시켜 보세요." : "Your tear heart became your first heart!\nGather the same hearts to evolve them.";
 		float timer = 0f;
 		while (timer < 1f && heart != null)
 		{

@@ -32,19 +32,19 @@ public class BottomUIManager : MonoBehaviour {
     public GameObject notice2048;
     public GameObject noticeSpin;
 
-    public Image[] coolTimeImage = new Image[7];
-    int[] currentWaitingTime = new int[7];
-    bool[] isCoolTime = new bool[7];
-    public Image[] durationImage = new Image[7];
-    int[] currentDurationTime = new int[7];
-    bool[] isDuration = new bool[7];
-    public GameObject[] locks = new GameObject[7];
-    public Text[] txt_Value = new Text[7];
-    Coroutine[] durationRoutines = new Coroutine[7];
-    Coroutine[] cooltimeRoutines = new Coroutine[7];
+    public Image[] coolTimeImage = new Image[(int)BottomUIType.Count];
+    int[] currentWaitingTime = new int[(int)BottomUIType.Count];
+    bool[] isCoolTime = new bool[(int)BottomUIType.Count];
+    public Image[] durationImage = new Image[(int)BottomUIType.Count];
+    int[] currentDurationTime = new int[(int)BottomUIType.Count];
+    bool[] isDuration = new bool[(int)BottomUIType.Count];
+    public GameObject[] locks = new GameObject[(int)BottomUIType.Count];
+    public Text[] txt_Value = new Text[(int)BottomUIType.Count];
+    Coroutine[] durationRoutines = new Coroutine[(int)BottomUIType.Count];
+    Coroutine[] cooltimeRoutines = new Coroutine[(int)BottomUIType.Count];
 
-    public Element_MiniGame[] element2048 = new Element_MiniGame[30];
-    public Element_MiniGame[] elementFlappy = new Element_MiniGame[10];
+    public Element_MiniGame[] element2048 = new Element_MiniGame[Config.heartVariarity];
+    public Element_MiniGame[] elementFlappy = new Element_MiniGame[Config.fairyVariarity];
 
     BottomUIManager() {
 
@@ -56,7 +56,7 @@ public class BottomUIManager : MonoBehaviour {
     }
 
     public void Init() {
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < (int)BottomUIType.Count; i++) {
             ClearText((BottomUIType)i);
 
             if (!IsUnlock((BottomUIType)i)) {
@@ -93,7 +93,7 @@ public class BottomUIManager : MonoBehaviour {
     }
 
     void SaveAll() {
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < (int)BottomUIType.Count; i++) {
             PlayerPrefs.SetInt("bu_ic" + i, isCoolTime[i] ? 1 : 0);
             PlayerPrefs.SetInt("bu_cw" + i, currentWaitingTime[i]);
             PlayerPrefs.SetInt("bu_id" + i, isDuration[i] ? 1 : 0);
@@ -120,7 +120,7 @@ public class BottomUIManager : MonoBehaviour {
             coolTimeImage[(int)BottomUIType.FeverTear].gameObject.SetActive(false);
         }
         else {
-            coolTimeImage[3].fillAmount = 1 - (float)currentWaitingTime[(int)BottomUIType.FeverTear] / (float)GetCoolTime(BottomUIType.FeverTear);
+            coolTimeImage[(int)BottomUIType.FeverTear].fillAmount = 1 - (float)currentWaitingTime[(int)BottomUIType.FeverTear] / (float)GetCoolTime(BottomUIType.FeverTear);
         }
     }
 
@@ -431,7 +431,7 @@ public class BottomUIManager : MonoBehaviour {
     }
 
     void AdReward() {
-        for (int i = 2; i < 6; i++) {
+        for (int i = (int)BottomUIType.SpinTear; i <= (int)BottomUIType.StormTear; i++) {
 
             if (isDuration[i]) {
                 isDuration[i] = false;
@@ -478,7 +478,7 @@ public class BottomUIManager : MonoBehaviour {
     }
 
     void RefreshFlappyPanel() {
-        for (int i = 0; i < 10; i++) {
+        for (int i = 0; i < Config.fairyVariarity; i++) {
             elementFlappy[i].SetStage(i, MiniGameType.Flappy);
             if (PlayerData.GetFairyLevel(i) > 0)
                 elementFlappy[i].Unlock(true);
@@ -572,7 +572,7 @@ public class BottomUIManager : MonoBehaviour {
         NoticeOnSpin(false);
         if (PlayerPrefs.GetInt("spintuto", 0) == 0) {
             HidablePanel.Show(spinTutorialPanel);
-            txt_spinTutorial.text = PlayerData.Language == 0 ? "스핀 눈물 스킬을 사용하면\n자동으로 눈물이 나오고\n치유력을 얻을 수 있습니다." : "You can get healing power\nby automatic tears\nwhen using 'Spin Tear' skill.";
+            txt_spinTutorial.text = PlayerData.Language == LanguageType.Korean ? "스핀 눈물 스킬을 사용하면\n자동으로 눈물이 나오고\n치유력을 얻을 수 있습니다." : "You can get healing power\nby automatic tears\nwhen using 'Spin Tear' skill.";
             spinTutorialRoutine = StartCoroutine(FingerSwipeRoutine());
         }
     }

@@ -54,7 +54,7 @@ public class PopUp_Collection : HidablePanel
         }
         if (currentSelectedFairy == 0)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Config.fairyVariarity; i++)
             {
                 if (PlayerData.GetFairyLevel(i) > 0)
                 {
@@ -166,9 +166,9 @@ public class PopUp_Collection : HidablePanel
         while (true)
         {
             i++;
-            if (i >= 10)
+            if (i >= Config.fairyVariarity)
             {
-                i -= 10;
+                i -= Config.fairyVariarity;
             }
             if (PlayerData.GetFairyLevel(i) > 0)
             {
@@ -194,7 +194,7 @@ public class PopUp_Collection : HidablePanel
             i--;
             if (i < 0)
             {
-                i += 10;
+                i += Config.fairyVariarity;
             }
             if (PlayerData.GetFairyLevel(i) > 0)
             {

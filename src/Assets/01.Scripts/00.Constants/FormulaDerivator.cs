@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class FormulaDerivator : MonoBehaviour
 {
-	public static int[] StarEnhanceMaxLvl = new int[8];
+	public static int[] StarEnhanceMaxLvl = new int[(int)UpgradeCategory.Count];
 
-	public static int[] SkillMaxLvl = new int[4];
+	public static int[] SkillMaxLvl = new int[(int)SkillCategory.Count];
 
 	public static int[] hpTable_Int = new int[100];
 
@@ -107,7 +107,7 @@ public class FormulaDerivator : MonoBehaviour
 		{
 			result = LevelUpCondition.AlreadyMaxLvl;
 		}
-		else if ((type != 0 && PlayerData.Tear_Level < PlayerData.skill_NeedLevel[(int)type]) || (type == SkillCategory.Spin && PlayerData.HeartHighestTier < PlayerData.Skill_Spin_Level))
+		else if ((type != SkillCategory.Spin && PlayerData.Tear_Level < PlayerData.skill_NeedLevel[(int)type]) || (type == SkillCategory.Spin && PlayerData.HeartHighestTier < PlayerData.Skill_Spin_Level))
 		{
 			result = LevelUpCondition.ConditionNotSatisfied;
 		}
@@ -139,7 +139,7 @@ public class FormulaDerivator : MonoBehaviour
 	public static void Calc_HpPerSecond()
 	{
 		SimpleHP total = new SimpleHP();
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < Config.fairyVariarity; i++)
 		{
 			if (PlayerData.GetFairyLevel(i) > 0)
 			{
@@ -168,7 +168,7 @@ public class FormulaDerivator : MonoBehaviour
 
 	public static void CalcAll_Upgrade()
 	{
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < (int)UpgradeCategory.Count; i++)
 		{
 			Calc_Upgrade((UpgradeCategory)i);
 		}
@@ -240,7 +240,7 @@ public class FormulaDerivator : MonoBehaviour
 
 	public static void CalcAll_Skill()
 	{
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < (int)SkillCategory.Count; i++)
 		{
 			Calc_Skill((SkillCategory)i);
 		}

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class Menu_Fairy : MainMenu
 {
     public Image iconEffect;
-    public Element_Fairy[] elements = new Element_Fairy[10];
+    public Element_Fairy[] elements = new Element_Fairy[Config.fairyVariarity];
 
     private Coroutine effectRoutine;
 
@@ -24,7 +24,7 @@ public class Menu_Fairy : MainMenu
 
     public void AllElementSet()
     {
-        for (int i = 0; i < 10; ++i)
+        for (int i = 0; i < Config.fairyVariarity; ++i)
         {
             EachElementSet(i);
         }

@@ -4,7 +4,7 @@ using System.Collections;
 public class Menu_Heart : MainMenu
 {
     public UnityEngine.UI.Image iconEffect;
-    public Element_Heart[] elements = new Element_Heart[30];
+    public Element_Heart[] elements = new Element_Heart[Config.heartVariarity];
 
     private Coroutine effectRoutine;
 
@@ -22,7 +22,7 @@ public class Menu_Heart : MainMenu
 
     public void AllElementSet()
     {
-        for (int i = 1; i < 30; ++i)
+        for (int i = 1; i < Config.heartVariarity; ++i)
         {
             EachElementSet(i);
         }

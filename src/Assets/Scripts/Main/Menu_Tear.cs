@@ -6,7 +6,7 @@ public class Menu_Tear : MainMenu
     public UnityEngine.UI.Image iconEffect;
 
     public Element_Tear step;
-    public Element_Tear[] skills = new Element_Tear[4];
+    public Element_Tear[] skills = new Element_Tear[(int)SkillCategory.Count];
 
     private Coroutine effectRoutine;
 
@@ -26,7 +26,7 @@ public class Menu_Tear : MainMenu
     {
         TearElementSet();
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)SkillCategory.Count; ++i)
         {
             SkillElementSet((SkillCategory)i);
         }

@@ -80,7 +80,7 @@ public class GameFlappyBird : MonoBehaviour
 
         if (this.currentSelectedFairy == 0)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Config.fairyVariarity; i++)
             {
                 if (PlayerData.GetFairyLevel(i) > 0)
                 {
@@ -106,9 +106,9 @@ public class GameFlappyBird : MonoBehaviour
         while (true)
         {
             fairyIndex++;
-            if (fairyIndex >= 10)
+            if (fairyIndex >= Config.fairyVariarity)
             {
-                fairyIndex -= 10;
+                fairyIndex -= Config.fairyVariarity;
             }
             if (PlayerData.GetFairyLevel(fairyIndex) > 0)
             {
@@ -135,7 +135,7 @@ public class GameFlappyBird : MonoBehaviour
             fairyIndex--;
             if (fairyIndex < 0)
             {
-                fairyIndex += 10;
+                fairyIndex += Config.fairyVariarity;
             }
             if (PlayerData.GetFairyLevel(fairyIndex) > 0)
             {
@@ -405,7 +405,7 @@ public class GameFlappyBird : MonoBehaviour
     {
         PerspectiveCameraControl.Off();
         HidablePanel.Hide(this.beforeStartPanel);
-        this.fairy.SetGravity(6f);
+        this.fairy.SetGravity(Config.flappyGravityScale);
         this.fairy.Jump();
         SoundManager.instance.PlayFx(SoundManager.instance.sfx_FlappyStart);
         this.obstacleRoutine = this.StartCoroutine(this.ObstacleMove());
@@ -428,7 +428,7 @@ public class GameFlappyBird : MonoBehaviour
 
         while (true)
         {
-            speed = 7f * Config.obstacleSpeedRate[this.currentStage];
+            speed = Config.obstacleSpeed * Config.obstacleSpeedRate[this.currentStage];
 
             for (int i = 0; i < this.obstacleList.Count; i++)
             {
@@ -453,7 +453,7 @@ public class GameFlappyBird : MonoBehaviour
         GameObject heartPrefab = null;
         bool primeHeart = this.currentStageObstacleCounter + 1 == Config.obstacleCount[currentCreatingStage];
 
-        if (this.currentCreatingStage >= 6 && (Random.Range(0, 5) == 0) && !primeHeart)
+        if (this.currentCreatingStage >= Config.doubleObstacleStage && (Random.Range(0, 5) == 0) && !primeHeart)
         {
             obstacle = Instantiate(this.prefab_DoubleObstacle, this.obstacleParent).GetComponent<FlappyObstacle>();
             heartPrefab = this.prefab_NormalHeart;
@@ -479,7 +479,7 @@ public class GameFlappyBird : MonoBehaviour
         }
         else
         {
-            Vector3 prev = this.obstacleList[this.obstacleList.Count - 1].transform.position + new Vector3(11 * Config.obstacleIntervalRate[currentCreatingStage], 0, 0);
+            Vector3 prev = this.obstacleList[this.obstacleList.Count - 1].transform.position + new Vector3(Config.obstacleInterval * Config.obstacleIntervalRate[currentCreatingStage], 0, 0);
             prev.y = Random.Range(-5f, 5f);
             obstacle.transform.position = prev;
         }

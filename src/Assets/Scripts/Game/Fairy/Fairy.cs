@@ -18,7 +18,7 @@ public class Fairy : MonoBehaviour
 
     const float moveSpeed = 1f;
 
-    FairyFlower[] flowers = new FairyFlower[10];
+    FairyFlower[] flowers = new FairyFlower[Config.maxFlowerCountPerFariy];
 
     private void OnEnable()
     {

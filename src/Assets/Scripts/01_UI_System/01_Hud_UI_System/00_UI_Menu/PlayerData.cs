@@ -236,8 +236,8 @@ public class PlayerData
     public static SimpleHP hpPerCry_Processed;
     public static SimpleHP tear_Cost;
 
-    public static int[] skill_NeedLevel = new int[4];   // Spin, Fever, Star, Storm
-    public static int[] skill_Cost = new int[4];        // Spin, Fever, Star, Storm
+    public static int[] skill_NeedLevel = new int[(int)SkillCategory.Count];   // Spin, Fever, Star, Storm
+    public static int[] skill_Cost = new int[(int)SkillCategory.Count];        // Spin, Fever, Star, Storm
 
     public static int skill_Spin_Duration;
     public static int skill_Spin_Ratio;
@@ -833,7 +833,7 @@ public class PlayerData
             PlayerPrefs.Save();
             quest_HeartCreateCount = value;
 
-            if (quest_HeartCreateCount >= 100)
+            if (quest_HeartCreateCount >= Config.quest_demandHeartCreate)
                 CryingUISystem.instance.SubNoticeOn(2);
         }
     }
@@ -847,7 +847,7 @@ public class PlayerData
             PlayerPrefs.Save();
             quest_HeartEvolutionCount = value;
 
-            if (quest_HeartEvolutionCount >= 200)
+            if (quest_HeartEvolutionCount >= Config.quest_demandHeartEvolution)
                 CryingUISystem.instance.SubNoticeOn(2);
         }
     }
@@ -970,7 +970,7 @@ public class PlayerData
             }
         }
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Config.gift_UnlockLevel.Length; i++)
         {
             if (Config.gift_UnlockLevel[i] == tear_Level)
             {

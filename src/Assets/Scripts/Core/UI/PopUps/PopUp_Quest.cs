@@ -42,7 +42,7 @@ public class PopUp_Quest : HidablePanel
                     quests[index].go_Block.SetActive(true);
                 break;
             case 1:
-                count = 100;
+                count = Config.quest_demandHeartCreate;
                 if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "눈물하트 창조 " + count + "개";
                 else
@@ -57,7 +57,7 @@ public class PopUp_Quest : HidablePanel
                     quests[index].go_Block.SetActive(true);
                 break;
             case 2:
-                count = 200;
+                count = Config.quest_demandHeartEvolution;
                 if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "하트 진화 " + count + "개";
                 else
@@ -180,18 +180,18 @@ public class PopUp_Quest : HidablePanel
                 }
                 break;
             case 1:
-                if (PlayerData.Quest_HeartCreateCount >= 100)
+                if (PlayerData.Quest_HeartCreateCount >= Config.quest_demandHeartCreate)
                 {
-                    PlayerData.Quest_HeartCreateCount -= 100;
+                    PlayerData.Quest_HeartCreateCount -= Config.quest_demandHeartCreate;
                     PlayerData.Jewel += 20;
                     ElementSet(index);
                     SoundManager.instance.PlayFx(SoundManager.instance.sfx_GetJewel);
                 }
                 break;
             case 2:
-                if (PlayerData.Quest_HeartEvolutionCount >= 200)
+                if (PlayerData.Quest_HeartEvolutionCount >= Config.quest_demandHeartEvolution)
                 {
-                    PlayerData.Quest_HeartEvolutionCount -= 200;
+                    PlayerData.Quest_HeartEvolutionCount -= Config.quest_demandHeartEvolution;
                     PlayerData.Jewel += 30;
                     ElementSet(index);
                     SoundManager.instance.PlayFx(SoundManager.instance.sfx_GetJewel);

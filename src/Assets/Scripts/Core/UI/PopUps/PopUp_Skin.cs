@@ -7,7 +7,7 @@ public class PopUp_Skin : HidablePanel
     public Sprite img_buttonSelect;
     public Text txt_Jewel;
 
-    public Element_Skin[] elements = new Element_Skin[12];
+    public Element_Skin[] elements = new Element_Skin[Config.skinVariarity];
 
     protected override void Awake()
     {
