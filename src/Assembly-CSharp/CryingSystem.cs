@@ -160,10 +160,10 @@ public class CryingSystem : MonoBehaviour
 		tearR.GetComponent<ParticleSystemRenderer>().material = mat;
 	}
 	public void ShowCry(){
-		float gap = charAnim.GetCurrentAnimatorStateInfo(0).normalizedTime;
-		if(gap>1.0f){
-			gap -= (int)gap;
-			charAnim.Play("Cry", 0, gap);
+		float normalizedTime = charAnim.GetCurrentAnimatorStateInfo(0).normalizedTime;
+		if(normalizedTime>1.0f){
+			normalizedTime -= (int)normalizedTime;
+			charAnim.Play("Cry", 0, normalizedTime);
 		}else{
 			charAnim.Play("Cry");
 		}

@@ -42,7 +42,7 @@ public class FairyManager : MonoBehaviour
 		fairyTrail.Stop ();
 		for (int i = 0; i < Config.fairyVariarity; ++i) {
 			if (PlayerData.GetFairyLevel (i) > 0) {
-				ActiveFairies (i);
+				ActivateFairy (i);
 			} else {
 				fairies [i].gameObject.SetActive (false);
 			}
@@ -158,7 +158,7 @@ public class FairyManager : MonoBehaviour
 	}
 
 	//시스템
-	private void ActiveFairies (int index)
+	private void ActivateFairy (int index)
 	{
 		fairies [index].gameObject.SetActive (true);
 		fairies [index].Active (index, true);

@@ -246,7 +246,7 @@ public class Menu_Upgrade : MainMenu
         }
         #endregion
 
-        LevelUpCondition levelUp = FormulaDerivator.CheckCondition_Upgrade(type, currentLevel);
+        LevelUpCondition condition = FormulaDerivator.CheckCondition_Upgrade(type, currentLevel);
 
         if (currentLevel == 1)
         {
@@ -274,7 +274,7 @@ public class Menu_Upgrade : MainMenu
         }
 
 
-        switch (levelUp)
+        switch (condition)
         {
             case LevelUpCondition.AlreadyMaxLvl:
                 elements[(int)type].txt_Level.text = "MAX";
@@ -298,7 +298,7 @@ public class Menu_Upgrade : MainMenu
                 elements[(int)type].ConditionSetActive(false);
                 break;
             default:
-                Debug.LogError("Error - Unknown Condition : " + levelUp.ToString());
+                Debug.LogError("Error - Unknown Condition : " + condition.ToString());
                 break;
         }
     }

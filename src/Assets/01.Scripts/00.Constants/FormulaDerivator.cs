@@ -59,16 +59,16 @@ public class FormulaDerivator : MonoBehaviour
 	public static void CalcHpPerCry_Processed()
 	{
 		SimpleHP simpleHP = PlayerData.hpPerCry_Original.Clone();
-		int i = 1;
+		int multiplier = 1;
 		if (BottomUIManager.instance.IsDuration(BottomUIType.FeverTear))
 		{
-			i += PlayerData.skill_Fever_Ratio - 1;
+			multiplier += PlayerData.skill_Fever_Ratio - 1;
 		}
 		if (BottomUIManager.instance.IsDuration(BottomUIType.StormTear))
 		{
-			i += PlayerData.skill_Storm_Ratio - 1;
+			multiplier += PlayerData.skill_Storm_Ratio - 1;
 		}
-		simpleHP.Mult(i);
+		simpleHP.Mult(multiplier);
 		PlayerData.hpPerCry_Processed = simpleHP;
 	}
 

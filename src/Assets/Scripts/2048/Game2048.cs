@@ -126,30 +126,30 @@ public class Game2048 : HidablePanel
 
     IEnumerator InputRoutine()
     {
-        bool made = false;
+        bool isTouching = false;
         Vector3 startPos = Vector3.zero;
         Vector3 lastPos = Vector3.zero;
         while (true)
         {
             if (Input.touchCount > 0)
             {
-                if (made)
+                if (isTouching)
                 {
                     lastPos = Input.GetTouch(0).position;
                 }
                 else
                 {
-                    made = true;
+                    isTouching = true;
                     startPos = Input.GetTouch(0).position;
                     lastPos = startPos;
                 }
             }
             else
             {
-                if (made)
+                if (isTouching)
                 {
                     Vector3 deltaPos = lastPos - startPos;
-                    made = false;
+                    isTouching = false;
 
                     InputHandle(CalcDirection(deltaPos));
                 }

@@ -53,7 +53,7 @@ public class IntroManager : MonoBehaviour
             }
         }
     }
-    IEnumerator EndBlick()
+    IEnumerator EndBlink()
     {
         float timer = 0f;
         while (true)
@@ -71,7 +71,7 @@ public class IntroManager : MonoBehaviour
             isClicked = true;
 
             StopCoroutine(blinkRoutine);
-            StartCoroutine(EndBlick());
+            StartCoroutine(EndBlink());
 
             AsyncOperation ao = SceneManager.LoadSceneAsync(1, LoadSceneMode.Single);
         }

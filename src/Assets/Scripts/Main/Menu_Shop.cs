@@ -119,20 +119,20 @@ public class Menu_Shop : MainMenu
                 }
                 break;
             case 2:
-                SimpleHP Price2 = PlayerData.tear_Cost.Clone();
+                SimpleHP rewardHp = PlayerData.tear_Cost.Clone();
                 if (PlayerData.Tear_Level < 500)
-                    Price2.Mult(12);
+                    rewardHp.Mult(12);
                 else
-                    Price2.Mult(8);
+                    rewardHp.Mult(8);
 
                 if (PlayerData.Language == LanguageType.Korean)
                 {
-                    elements[index].txt_Name.text = "치유력 " + Price2 + " 받기";
+                    elements[index].txt_Name.text = "치유력 " + rewardHp + " 받기";
                     elements[index].txt_Cost.text = "광고 시청";
                 }
                 else
                 {
-                    elements[index].txt_Name.text = Price2 + " Healing Power";
+                    elements[index].txt_Name.text = rewardHp + " Healing Power";
                     elements[index].txt_Cost.text = "Watch Video";
                 }
                 elements[index].ConditionSetActive(false);
@@ -242,13 +242,13 @@ public class Menu_Shop : MainMenu
 
     private void RewardCallback_Heart()
     {
-        SimpleHP Price2 = PlayerData.tear_Cost.Clone();
+        SimpleHP rewardHp = PlayerData.tear_Cost.Clone();
         if (PlayerData.Tear_Level < 500)
-            Price2.Mult(12);
+            rewardHp.Mult(12);
         else
-            Price2.Mult(8);
+            rewardHp.Mult(8);
 
-        PlayerData.GainHp(Price2);
+        PlayerData.GainHp(rewardHp);
         CryingUISystem.instance.RefreshTotal();
         remainCoolTimeHp = coolTimeHp;
         CryingUISystem.instance.StartStoreHeartRoutine(elements[2]);

@@ -479,9 +479,9 @@ public class GameFlappyBird : MonoBehaviour
         }
         else
         {
-            Vector3 prev = this.obstacleList[this.obstacleList.Count - 1].transform.position + new Vector3(Config.obstacleInterval * Config.obstacleIntervalRate[currentCreatingStage], 0, 0);
-            prev.y = Random.Range(-5f, 5f);
-            obstacle.transform.position = prev;
+            Vector3 nextPos = this.obstacleList[this.obstacleList.Count - 1].transform.position + new Vector3(Config.obstacleInterval * Config.obstacleIntervalRate[currentCreatingStage], 0, 0);
+            nextPos.y = Random.Range(-5f, 5f);
+            obstacle.transform.position = nextPos;
         }
 
         this.currentStageObstacleCounter++;

@@ -7,14 +7,14 @@ public class PlayerData
     {
         int highest = PlayerPrefs.GetInt("thp", 0);
 
-        int[] intArray = new int[highest + 1];
+        int[] digits = new int[highest + 1];
 
         for (int i = 0; i <= highest; i++)
         {
-            intArray[i] = PlayerPrefs.GetInt("thp" + i, 0);
+            digits[i] = PlayerPrefs.GetInt("thp" + i, 0);
         }
 
-        hpTotal = new HealingPoint(intArray);
+        hpTotal = new HealingPoint(digits);
 
 
         jewel = PlayerPrefs.GetInt("jewel", 0);
