@@ -35,8 +35,7 @@ public class FormulaDerivator : MonoBehaviour
 
 	private static float GetHp(int level)
 	{
-		float hp = Mathf.Pow(1000f, (float)(level - 1) * 0.01f) * 10f;
-		return hp;
+		return Mathf.Pow(1000f, (level - 1) * 0.01f) * 10f;
 	}
 
 	public static SimpleHP GetHpPerCry(int level)

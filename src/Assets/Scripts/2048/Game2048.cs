@@ -241,7 +241,7 @@ public class Game2048 : HidablePanel
             }
         }
 
-        int createIndex = UnityEngine.Random.Range(0, space);
+        int createIndex = Random.Range(0, space);
         space = 0;
         for (int y = 0; y < boardSize; y++)
         {
@@ -251,7 +251,7 @@ public class Game2048 : HidablePanel
                 {
                     if (space == createIndex)
                     {
-                        CreateNewElement(y, x, UnityEngine.Random.Range(0, 10) == 0 ? 4 : 2);
+                        CreateNewElement(y, x, Random.Range(0, 10) == 0 ? 4 : 2);
                         return;
                     }
                     space++;

@@ -55,11 +55,8 @@ public class IntroManager : MonoBehaviour
     }
     IEnumerator EndBlink()
     {
-        float timer = 0f;
         while (true)
         {
-            timer += Time.deltaTime;
-
             txt_Touch.color = Color.Lerp(txt_Touch.color, new Color(1, 1, 1, 0), 0.1f);
             yield return null;
         }
@@ -73,7 +70,7 @@ public class IntroManager : MonoBehaviour
             StopCoroutine(blinkRoutine);
             StartCoroutine(EndBlink());
 
-            AsyncOperation ao = SceneManager.LoadSceneAsync(1, LoadSceneMode.Single);
+            SceneManager.LoadSceneAsync(1, LoadSceneMode.Single);
         }
     }
 }

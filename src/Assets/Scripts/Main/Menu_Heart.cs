@@ -96,7 +96,5 @@ public class Menu_Heart : MainMenu
             if (timer < 0f) break;
             yield return null;
         }
-
-        yield break;
     }
 }

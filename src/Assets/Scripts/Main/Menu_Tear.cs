@@ -260,7 +260,7 @@ public class Menu_Tear : MainMenu
                 skills[(int)type].locker.SetActive(false);
                 break;
             case LevelUpCondition.ConditionNotSatisfied:
-                if ((int)type == (int)SkillCategory.Spin)
+                if (type == SkillCategory.Spin)
                 {
                     if (PlayerData.Language == LanguageType.Korean)
                     {

@@ -74,7 +74,7 @@ public class Fairy : MonoBehaviour
             Vector3 nextPos = GetNextPos();
             Vector3 direction = Vector3.Normalize(nextPos - transform.localPosition);
             timer = 0;
-            timeInterval = UnityEngine.Random.Range(2f, 4f);
+            timeInterval = Random.Range(2f, 4f);
 
             while (true)
             {

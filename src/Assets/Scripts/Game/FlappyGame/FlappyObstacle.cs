@@ -6,10 +6,6 @@ public class FlappyObstacle : MonoBehaviour
     public Transform lower;
     public SpriteRenderer[] flowers;
 
-    private void Awake()
-    {
-    }
-
     public virtual void Init(int stage, GameObject prefabItem, Sprite sprite_)
     {
         upper.Translate(0, 2.5f * Config.obstaclePathWidthRate[stage], 0);

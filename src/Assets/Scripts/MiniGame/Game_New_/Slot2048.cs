@@ -99,7 +99,6 @@ public class Slot2048 : MonoBehaviour
     {
         Vector2 origin = this.rect.anchoredPosition;
         float timer = 0f;
-        float speed = Slot2048.effectSpeed;
 
         while (true)
         {
@@ -109,7 +108,7 @@ public class Slot2048 : MonoBehaviour
                 this.rect.anchoredPosition = dest;
                 break;
             }
-            this.rect.anchoredPosition = Vector2.Lerp(origin, dest, timer * speed);
+            this.rect.anchoredPosition = Vector2.Lerp(origin, dest, timer * effectSpeed);
 
             if (isGonnaBeDie)
             {
