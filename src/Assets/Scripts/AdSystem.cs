@@ -2,7 +2,7 @@ using UnityEngine.Advertisements;
 
 public static class AdSystem
 {
-    private const string gameId = "";    // Unity Ads 대시보드의 게임 ID: 원본 소스에 남아 있지 않음
+    private const string gameId = "";    // Unity Ads 대시보드의 게임 ID: 아직 정해지지 않음
     private const string placementId = "rewardedVideo";
 
     public static void Init()
