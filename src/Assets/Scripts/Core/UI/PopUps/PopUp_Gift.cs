@@ -298,20 +298,16 @@ public class PopUp_Gift : HidablePanel
                     RewardCallback_10();
                     break;
                 case 1:
-                    GiveReward giveReward1 = new GiveReward(RewardCallback_20);
-                    AdSystem.ShowAd(giveReward1);
+                    AdSystem.ShowAd(RewardCallback_20);
                     break;
                 case 2:
-                    GiveReward giveReward2 = new GiveReward(RewardCallback_30);
-                    AdSystem.ShowAd(giveReward2);
+                    AdSystem.ShowAd(RewardCallback_30);
                     break;
                 case 3:
-                    GiveReward giveReward3 = new GiveReward(RewardCallback_40);
-                    AdSystem.ShowAd(giveReward3);
+                    AdSystem.ShowAd(RewardCallback_40);
                     break;
                 case 4:
-                    GiveReward giveReward4 = new GiveReward(RewardCallback_50);
-                    AdSystem.ShowAd(giveReward4);
+                    AdSystem.ShowAd(RewardCallback_50);
                     break;
                 default:
                     Debug.LogError("Something wrong");
